@@ -1,4 +1,4 @@
-<%@ Page Language="C#" AutoEventWireup="true" CodeFile="OrderEntry.aspx.cs" Inherits="OrderEntryPage" %>
+<%@ Page Language="C#" AutoEventWireup="true" EnableEventValidation="false" CodeFile="OrderEntry.aspx.cs" Inherits="OrderEntryPage" %>
 <%@ Register Src="~/UserControls/OrderEntryUC.ascx" TagPrefix="uc" TagName="OrderEntryUC" %>
 <!DOCTYPE html>
 <html>

@@ -3617,6 +3617,8 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
 
     protected void selEx_SelectedIndexChanged(object sender, EventArgs e)
     {
+        PopulateExInstProdTypeValdforMobile(selEx.Items[selEx.SelectedIndex].Text, "", "");
+        selEx.SelectedIndex = 0;
         if (rblOrdType.SelectedIndex == 1)
         {
             if (txtExch.Value == "NSE" || selEx.Items[selEx.SelectedIndex].Text == "NSE" || txtExch.Value == "NSECDS" || selEx.Items[selEx.SelectedIndex].Text == "NSECDS")
