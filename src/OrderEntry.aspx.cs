@@ -96,6 +96,8 @@ public partial class OrderEntryPage : Page
 
     protected void btnNewOrder_Click(object sender, EventArgs e)
     {
+        // The confirmed order left the fields read only
+        OE.EnableDisableAll(false);
         OE.ClearOrder();
         OE.ShowHideOrderEntry(true);
         ShowButtons(true, false, false);

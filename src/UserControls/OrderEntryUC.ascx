@@ -34,7 +34,7 @@
         <tr>
             <td>Buy/Sell</td>
             <td>
-                <asp:RadioButtonList ID="rblBS" runat="server" RepeatDirection="Horizontal" AutoPostBack="true" OnSelectedIndexChanged="rblLBS_SelectedindexChange" />
+                <% if (!bTabletDevice) { %><asp:RadioButtonList ID="rblBS" runat="server" RepeatDirection="Horizontal" AutoPostBack="true" OnSelectedIndexChanged="rblLBS_SelectedindexChange" /><% } %>
                 <% if (!rblBS.Visible) { %><input type="text" id="txtOrdSide" runat="server" readonly="readonly" /><% } %>
                 <% if (bTabletDevice) { %><span id="spanBuySell" runat="server"><input type="checkbox" id="chkBS" runat="server" /> Sell</span><% } %>
                 <input type="hidden" id="hidBuySell" runat="server" />

@@ -157,7 +157,7 @@ namespace FT.TradingBL
                     drOrder["Validity"] = dOrder["VALIDITY"];
 
                     return "0|" + string.Format(MsgManager.GetMsgCodeValue(strMsgCode), drOrder["GWOrderNo"], dOrder["ORDERSIDE"], dOrder["QUANTITY"],
-                        dOrder["EXCHANGE"], dOrder["SYMBOL"], dOrder["PRICE"]);
+                        dOrder["EXCHANGE"], dOrder["INSTRUMENT"], dOrder["SYMBOL"], dOrder["PRICE"]);
                 }
             }
             catch (Exception ex)
