@@ -9,7 +9,7 @@
 <body>
     <form id="frmOrderEntry" runat="server">
         <uc:OrderEntryUC ID="OE" runat="server" />
-        <div id="divMessage"><asp:Literal ID="litMessage" runat="server" /></div>
+        <div id="divMessage"><asp:Literal ID="litMessage" runat="server" EnableViewState="false" /></div>
         <asp:Button ID="btnSubmit" runat="server" Text="Submit" OnClick="btnSubmit_Click" />
         <asp:Button ID="btnConfirm" runat="server" Text="Confirm" OnClick="btnConfirm_Click" Visible="false" />
         <asp:Button ID="btnEdit" runat="server" Text="Edit" OnClick="btnEdit_Click" Visible="false" />
