@@ -3262,7 +3262,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
             MPLimitPriceLowRange = dblTriggerOrgValue;
             double dblMPLimitPrice =
                 Math.Max((dblTriggerPricetemp + (MPLTP * MPTrigLimitPerc)), (MPLTP + (MPLTP * MPLimitTrigPerc)));
-            MPLimitPriceLowRange = Math.Min(Math.Max(dblMPLimitPrice, ActualHighPrice), ActualLowPrice);
+            MPLimitPriceLowRange = Math.Min(Math.Max(dblMPLimitPrice, ActualLowPrice), ActualHighPrice);
             MPLimitPriceLowRange = RoundUp(MPLimitPriceLowRange, PriceTick);
 
             MPLimitPriceHighRange = RoundDown(ActualHighPrice, PriceTick);

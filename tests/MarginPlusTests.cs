@@ -1,0 +1,101 @@
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace OrderEntryTests
+{
+    /// <summary>
+    /// Margin Plus ranges on a phone, for RELIANCE of stubs/OMS.xml: LTP 2500, close 2480, high 2728, low 2232,
+    /// DPR 10% of the close (2232-2728), limit-trigger 2%, trigger-limit 0.5%, tick 0.05.
+    /// BUY: trigger 2500*0.98=2450 up to the LTP, limit from the low up to 2450; SELL: trigger from the LTP up to
+    /// 2500*1.02=2550, limit from 2550 up to the high. The control's RoundDown of a whole number of 0.05 ticks
+    /// in doubles takes one tick off the upper ends.
+    /// </summary>
+    [Collection("Site")]
+    public class MarginPlusTests
+    {
+        private static string Ranges(SiteClient objClient)
+        {
+            string strLiterals = Regex.Match(objClient.Html, "id=\"OE_txtPrice\"[^>]*/>(.*?)</td>.*id=\"OE_txtTrigPrice\"[^>]*/>(.*?)</td>", RegexOptions.Singleline).Result("$1 $2");
+            return Regex.Replace(strLiterals, "\\s+", " ").Trim();
+        }
+
+        private static string Error(SiteClient objClient)
+        {
+            return Regex.Match(objClient.Html, "<span id=\"OE_lblErrMsgMP\"[^>]*>(.*?)</span>").Groups[1].Value;
+        }
+
+        private static SiteClient MarginPlus(string strSymbol, string strSeries = "")
+        {
+            SiteClient objClient = new SiteClient(SiteClient.Phone);
+            objClient.Get("");
+            objClient.Post(new Dictionary<string, string> { { "OE$txtSymbol", strSymbol }, { "OE$txtSeries", strSeries }, { "OE$selProdType", "MP" } }, null, "OE$selProdType");
+            return objClient;
+        }
+
+        [Fact]
+        public void MarginPlusLocksStopLossAndShowsEachSidesRanges()
+        {
+            SiteClient objClient = MarginPlus("RELIANCE");
+            Assert.Contains("checked", objClient.Tag("OE_rblOrdType_1"));
+            Assert.True(objClient.IsDisabled("OE_rblOrdType_0"));
+            Assert.False(objClient.IsDisabled("OE_txtTrigPrice"));
+            Assert.Equal("(LTP:2500) LPR:2232.00-2449.95 TPR:2450.00-2499.95", Ranges(objClient));
+
+            objClient.Post(new Dictionary<string, string> { { "OE$rblBS", "2" } }, null, "OE$rblBS");
+            Assert.Equal("(LTP:2500) LPR:2550.00-2727.95 TPR:2500.00-2549.95", Ranges(objClient));
+        }
+
+        [Fact]
+        public void TypedSymbolIsLookedUpAndTheRangesFollowItsSideAndPrice()
+        {
+            SiteClient objClient = MarginPlus("");
+            Assert.Equal("Symbol not found.", Error(objClient));
+            objClient.Post(new Dictionary<string, string> { { "OE$txtSymbol", "RELIANCE" } }, null, "OE$txtSymbol");
+            Assert.Equal("2885", objClient.Value("OE_hidToken"));
+            objClient.Post(new Dictionary<string, string> { { "OE$rblBS", "2" } }, null, "OE$rblBS");
+            Assert.Equal("(LTP:2500) LPR:2550.00-2727.95 TPR:2500.00-2549.95", Ranges(objClient));
+
+            // A wrong series fails the symbol look up; the price change finds the scrip without it
+            objClient = MarginPlus("RELIANCE", "BE");
+            Assert.Equal("", objClient.Value("OE_hidToken"));
+            objClient.Post(new Dictionary<string, string> { { "OE$txtPrice", "2400" } }, null, "OE$txtPrice");
+            Assert.Equal("2885", objClient.Value("OE_hidToken"));
+            Assert.Equal("EQ", objClient.Value("OE_txtSeries"));
+            Assert.Equal("(LTP:2500) LPR:2232.00-2449.95 TPR:2450.00-2499.95", Ranges(objClient));
+        }
+
+        [Fact]
+        public void SubmitChecksThePricesAgainstTheRanges()
+        {
+            SiteClient objClient = MarginPlus("RELIANCE");
+            objClient.Post(new Dictionary<string, string> { { "OE$txtQty", "1" }, { "OE$txtPrice", "2400" }, { "OE$txtTrigPrice", "2600" } }, "btnSubmit");
+            Assert.Equal("Trigger Price out of range", Error(objClient));
+            objClient.Post(new Dictionary<string, string> { { "OE$txtQty", "1" }, { "OE$txtPrice", "2600" }, { "OE$txtTrigPrice", "" } }, "btnSubmit");
+            Assert.Equal("Limit Price out of range", Error(objClient));
+            Assert.Null(objClient.Tag("btnConfirm"));
+
+            objClient.Post(new Dictionary<string, string> { { "OE$txtQty", "1" }, { "OE$txtPrice", "2400" }, { "OE$txtTrigPrice", "2480" } }, "btnSubmit");
+            Assert.Equal("", OrderTests.Message(objClient));
+            objClient.Post(null, "btnConfirm");
+            Assert.Contains("BUY 1 NSE EQUITIES RELIANCE at 2400", OrderTests.Message(objClient));
+        }
+
+        [Fact]
+        public void ScripWithoutLtpOrRefusedByTheServerShowsWhy()
+        {
+            Assert.Equal("LTP Not Set", Error(MarginPlus("INFY")));
+            Assert.Equal("Margin Plus is not allowed for SBIN today", Error(MarginPlus("SBIN")));
+        }
+
+        [Fact]
+        public void OtherProductTypeClearsTheRangesAndUnlocksTheOrderType()
+        {
+            SiteClient objClient = MarginPlus("RELIANCE");
+            objClient.Post(new Dictionary<string, string> { { "OE$selProdType", "M" } }, null, "OE$selProdType");
+            Assert.Equal("", Ranges(objClient));
+            Assert.False(objClient.IsDisabled("OE_rblOrdType_0"));
+            Assert.Contains("checked", objClient.Tag("OE_rblOrdType_0"));
+        }
+    }
+}
