@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Web.UI;
 using System.Web.UI.WebControls;
 using FT;
@@ -39,7 +40,7 @@ public partial class OrderEntryPage : Page
                     QueryValue("OriginalQty"), QueryValue("ProdType"), QueryValue("ExchangeOrderNo"),
                     QueryValue("GatewayOrderNo"), QueryValue("OrderType"), QueryValue("Validity"),
                     QueryValue("Days"), QueryValue("AMOId"), QueryValue("TriggerPrice"), QueryValue("DisclosedQty"), QueryValue("OrderTime"),
-                    QueryValue("ParticipantID"), QueryValue("SPOS"), QueryValue("PreOpen"), QueryValue("COL"));
+                    QueryValue("ParticipantID"), QueryValue("SPOS"), QueryValue("PreOpen"), QueryValue("COL"), YieldParameters());
             }
 
             if (QueryValue("FromPageNo") == "3")
@@ -113,6 +114,20 @@ public partial class OrderEntryPage : Page
         btnConfirm.Visible = bConfirm;
         btnEdit.Visible = bConfirm;
         btnNewOrder.Visible = bDone;
+    }
+
+    /// <summary>
+    /// The yield parameters of an MSE-FIM bond from the query; null for the other exchanges.
+    /// </summary>
+    private Dictionary<string, int> YieldParameters()
+    {
+        if (QueryValue("Exch") != "MSE-FIM")
+            return null;
+
+        Dictionary<string, int> dParameters = new Dictionary<string, int>();
+        foreach (string strName in new string[] { "CouponRate", "Frequency", "FaceValue", "Redumption", "NIP", "LIP", "DaysInYear", "MarginTypeIndicator" })
+            dParameters[strName] = QueryNumber(strName);
+        return dParameters;
     }
 
     private string QueryValue(string strName)

@@ -19,6 +19,7 @@ namespace OrderEntryTests
             SiteClient objClient = new SiteClient(SiteClient.Desktop);
             objClient.Get(OrderBookRow + "1001");
             Assert.Equal("2505.00", objClient.Value("OE_txtPrice"));
+            Assert.Equal("0", objClient.Value("OE_txtYield"));
             Assert.Equal("2500.00", objClient.Value("OE_txtTrigPrice"));
             Assert.Equal("10", objClient.Value("OE_txtQty"));
             Assert.True(objClient.IsDisabled("OE_selEx"));

@@ -3558,7 +3558,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                             ComputeYield(Convert.ToDouble(txtPrice.Text.Trim()), (Dictionary<string, int>)ViewState["YieldParameters"]);
                         }
 
-                        txtYield.Text = ComputeYield(Convert.ToDouble(txtPrice.Text.Trim()), (Dictionary<string, int>)Session["YieldParameters"]).ToString("F");
+                        txtYield.Text = ComputeYield(Convert.ToDouble(txtPrice.Text.Trim()), (Dictionary<string, int>)ViewState["YieldParameters"]).ToString("F");
                     }
 
                 }
@@ -3636,6 +3636,6 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
     private double ComputeYield(double price, Dictionary<string, int> dMSXFIMYieldParameters)
     {
         MCXSXFIM obj = new MCXSXFIM();
-        return 0;
+        return obj.ComputeYield(price, dMSXFIMYieldParameters);
     }
 }
