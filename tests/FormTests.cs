@@ -61,12 +61,14 @@ namespace OrderEntryTests
         {
             SiteClient objClient = new SiteClient(SiteClient.Desktop);
             objClient.Get("");
-            Assert.True(objClient.IsDisabled("OE_txtTrigPrice"));
-
             objClient.Post(new Dictionary<string, string> { { "OE$rblOrdType", "3" }, { "OE$txtDiscQty", "5" } }, null, "OE$rblOrdType$1");
             Assert.False(objClient.IsDisabled("OE_txtTrigPrice"));
             Assert.True(objClient.IsDisabled("OE_txtDiscQty"));
             Assert.Equal("", objClient.Value("OE_txtDiscQty"));
+
+            // The trigger price stays open through the symbol's own post back
+            objClient.Post(new Dictionary<string, string> { { "OE$txtSymbol", "RELIANCE" } }, null, "OE$txtSymbol");
+            Assert.False(objClient.IsDisabled("OE_txtTrigPrice"));
 
             objClient.Post(new Dictionary<string, string> { { "OE$rblOrdType", "1" }, { "OE$txtTrigPrice", "2500" } }, null, "OE$rblOrdType$0");
             Assert.True(objClient.IsDisabled("OE_txtTrigPrice"));

@@ -88,7 +88,7 @@
         <tr>
             <td>Trigger Price</td>
             <td>
-                <input type="text" id="txtTrigPrice" runat="server" disabled="disabled" />
+                <input type="text" id="txtTrigPrice" runat="server" />
                 <asp:Literal ID="FTWebLiteralLPR" runat="server" />
                 <asp:Literal ID="FTWebLiteralTPR" runat="server" />
             </td>
