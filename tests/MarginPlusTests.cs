@@ -82,6 +82,26 @@ namespace OrderEntryTests
         }
 
         [Fact]
+        public void TabletTakesTheOrderTypeFromItsSelectForTheRangesAndSubmit()
+        {
+            SiteClient objClient = new SiteClient(SiteClient.Tablet);
+            objClient.Get("");
+            Dictionary<string, string> dMarginPlus = new Dictionary<string, string> { { "OE$txtSymbol", "RELIANCE" }, { "OE$selOrdType", "3" }, { "OE$chkBS", "on" }, { "OE$selProdType", "MP" } };
+            objClient.Post(dMarginPlus, null, "OE$selProdType");
+            Assert.Equal("(LTP:2500) LPR:2550.00-2727.95 TPR:2500.00-2549.95", Ranges(objClient));
+
+            objClient.Get("");
+            dMarginPlus.Remove("OE$chkBS");
+            objClient.Post(dMarginPlus, null, "OE$selProdType");
+            Assert.Equal("(LTP:2500) LPR:2232.00-2449.95 TPR:2450.00-2499.95", Ranges(objClient));
+            objClient.Post(new Dictionary<string, string> { { "OE$txtQty", "1" }, { "OE$txtPrice", "2600" } }, "btnSubmit");
+            Assert.Equal("Limit Price out of range", Error(objClient));
+            objClient.Post(new Dictionary<string, string> { { "OE$txtQty", "1" }, { "OE$txtPrice", "2400" }, { "OE$txtTrigPrice", "2480" } }, "btnSubmit");
+            objClient.Post(null, "btnConfirm");
+            Assert.Contains("BUY 1 NSE EQUITIES RELIANCE at 2400", OrderTests.Message(objClient));
+        }
+
+        [Fact]
         public void ScripWithoutLtpOrRefusedByTheServerShowsWhy()
         {
             Assert.Equal("LTP Not Set", Error(MarginPlus("INFY")));

@@ -1036,7 +1036,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
             string price = txtPrice.Text;
             if (selProdType.Items[selProdType.SelectedIndex].Text == FT.Constant.Constants.C_S_PRODUCTTYPE_MP_TEXT)
             {
-                string strOrderType = rblOrdType.SelectedItem.Text;
+                string strOrderType = bTabletDevice ? selOrdType.Items[selOrdType.SelectedIndex].Text : rblOrdType.SelectedItem.Text;
                 if (strOrderType == "RL" && Convert.ToDouble(price) != 0)
                 {
                     if (price != "")
@@ -2849,7 +2849,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
         {
             if (data.Length > 0)
             {
-                string strRblOrdType = rblOrdType.SelectedItem.Text;
+                string strRblOrdType = bTabletDevice ? selOrdType.Items[selOrdType.SelectedIndex].Text : rblOrdType.SelectedItem.Text;
 
                 string[] strMPdataArray;
                 char[] cSplitChar = { '|' };
