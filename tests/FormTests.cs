@@ -73,6 +73,12 @@ namespace OrderEntryTests
             objClient.Post(new Dictionary<string, string> { { "OE$rblOrdType", "1" }, { "OE$txtTrigPrice", "2500" } }, null, "OE$rblOrdType$0");
             Assert.True(objClient.IsDisabled("OE_txtTrigPrice"));
             Assert.Equal("", objClient.Value("OE_txtTrigPrice"));
+            Assert.False(objClient.IsDisabled("OE_txtDiscQty"));
+
+            // NSE futures keep the disclosed quantity locked
+            objClient.Post(new Dictionary<string, string> { { "OE$cboInstName", "FUTIDX" }, { "OE$rblOrdType", "3" } }, null, "OE$rblOrdType$1");
+            objClient.Post(new Dictionary<string, string> { { "OE$rblOrdType", "1" } }, null, "OE$rblOrdType$0");
+            Assert.True(objClient.IsDisabled("OE_txtDiscQty"));
         }
 
         [Fact]

@@ -2685,7 +2685,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
         {
             if (txtExch.Value == "NSE" || selEx.Items[selEx.SelectedIndex].Text == "NSE")
             {
-                if (txtInst.Value != "EQUITIES")
+                if (txtInst.Value != "EQUITIES" && cboInstName.Items[cboInstName.SelectedIndex].Text != "EQUITIES")
                     txtDiscQty.Disabled = true;
                 else
                     txtDiscQty.Disabled = false;
