@@ -16,6 +16,10 @@ public partial class OrderEntryPage : Page
         OE.IsTabletDevice = Utility.IsTabletDevice();
         OE.RequestMarketSegment = QueryValue("MS");
 
+        // A symbol changed since the last response is looked up again
+        if (IsPostBack && ((TextBox)OE.FindControl("txtSymbol")).Text != (string)ViewState["Symbol"])
+            ((System.Web.UI.HtmlControls.HtmlInputHidden)OE.FindControl("hidToken")).Value = "";
+
         if (!IsPostBack)
         {
             OE.PopulateDataonPageLoad();
@@ -54,6 +58,7 @@ public partial class OrderEntryPage : Page
     {
         // The control's own Page_Load shows the cover order again on every request
         OE.EnableDisableCOL();
+        ViewState["Symbol"] = ((TextBox)OE.FindControl("txtSymbol")).Text;
     }
 
     protected void btnSubmit_Click(object sender, EventArgs e)

@@ -117,6 +117,28 @@ namespace OrderEntryTests
         }
 
         [Fact]
+        public void ChangedSymbolIsLookedUpAgainAndAnUnchangedOneIsNot()
+        {
+            SiteClient objClient = new SiteClient(SiteClient.Desktop);
+            objClient.Get("");
+            objClient.Post(Order("RELIANCE", "1", "2500.01"), "btnSubmit");
+            objClient.Post(Order("NOSUCH", "1", "2500.05"), "btnSubmit");
+            Assert.Contains("Symbol not found.", Message(objClient));
+
+            objClient.Post(Order("RELIANCE", "1", "2500"), "btnSubmit");
+            objClient.Post(null, "btnEdit");
+            objClient.Post(Order("SBIN", "1", "800"), "btnSubmit");
+            Assert.Equal("3045", objClient.Value("OE_hidToken"));
+
+            // A new look-up with a wrong series would not find the scrip
+            objClient.Post(null, "btnEdit");
+            objClient.Post(new Dictionary<string, string> { { "OE$txtSeries", "BE" } }, "btnSubmit");
+            Assert.Equal("", Message(objClient));
+            objClient.Post(null, "btnConfirm");
+            Assert.Contains("BUY 1 NSE EQUITIES SBIN at 800", Message(objClient));
+        }
+
+        [Fact]
         public void CoverOrderShowsForNseFuturesAndIsPlaced()
         {
             SiteClient objClient = new SiteClient(SiteClient.Desktop);
