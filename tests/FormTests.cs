@@ -92,6 +92,18 @@ namespace OrderEntryTests
             Assert.Equal(new[] { "FUTCOM", "COMDTY" }, objClient.Options("OE_cboInstName"));
             Assert.Equal(new[] { "CARRYFORWARD", "INTRADAY", "MARGIN PLUS" }, objClient.Options("OE_selProdType"));
             Assert.Equal(new[] { "DAY", "IOC", "GTD" }, objClient.Options("OE_selVal"));
+
+            // Each device lays the form out again for the new exchange: Protection % is hidden on NSE EQUITIES only
+            foreach (string strAgent in new[] { SiteClient.Desktop, SiteClient.Phone, SiteClient.Tablet })
+            {
+                objClient = new SiteClient(strAgent);
+                objClient.Get("");
+                Assert.Contains("display:none", objClient.Tag("OE_divProt"));
+                objClient.Post(new Dictionary<string, string> { { "OE$selEx", "MCX" } }, null, "OE$selEx");
+                Assert.DoesNotContain("display:none", objClient.Tag("OE_divProt"));
+                objClient.Post(new Dictionary<string, string> { { "OE$selEx", "NSE" } }, null, "OE$selEx");
+                Assert.Contains("display:none", objClient.Tag("OE_divProt"));
+            }
         }
 
         [Fact]

@@ -3619,6 +3619,8 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
     {
         PopulateExInstProdTypeValdforMobile(selEx.Items[selEx.SelectedIndex].Text, "", "");
         selEx.SelectedIndex = 0;
+        EnableDisableControls();
+        EnableDisableControls(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Value);
         if (rblOrdType.SelectedIndex == 1)
         {
             if (txtExch.Value == "NSE" || selEx.Items[selEx.SelectedIndex].Text == "NSE" || txtExch.Value == "NSECDS" || selEx.Items[selEx.SelectedIndex].Text == "NSECDS")
