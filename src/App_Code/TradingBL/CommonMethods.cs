@@ -110,7 +110,7 @@ namespace FT.TradingBL
                 foreach (string strInstrument in lstInstruments)
                     dtInstruments.Rows.Add(strInstrument, strInstrument);
 
-                foreach (string[] strProductType in ProductTypes(lstInstruments[0], strProductAllowedForUser, bMarginPlusAllowed))
+                foreach (string[] strProductType in ProductTypes(lstInstruments.Count > 0 ? lstInstruments[0] : "", strProductAllowedForUser, bMarginPlusAllowed))
                     dtProductTypes.Rows.Add(strProductType[0], strProductType[1]);
             }
 
