@@ -32,6 +32,9 @@ namespace OrderEntryTests
             Assert.Equal("", OrderTests.Message(objClient));
             objClient.Post(null, "btnConfirm");
             Assert.Contains("Order 1001 modified: BUY 12 NSE EQUITIES RELIANCE at 2510", OrderTests.Message(objClient));
+
+            objClient.Get(OrderBookRow.Replace("OriginalQty=10", "OriginalQty=5000").Replace("DisclosedQty=5", "DisclosedQty=3000") + "1001");
+            Assert.Equal("3000", objClient.Value("OE_txtDiscQty"));
         }
 
         [Fact]

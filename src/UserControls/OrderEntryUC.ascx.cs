@@ -83,7 +83,17 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
     protected string strIsVersionSP16B;
 
     private int flag = 0;
-    private static int OrderBookFlagPage;
+    private int OrderBookFlagPage
+    {
+        get
+        {
+            return Convert.ToInt32(ViewState["OrderBookFlagPage"]);
+        }
+        set
+        {
+            ViewState["OrderBookFlagPage"] = value;
+        }
+    }
 
     public int _iMktSegID;
     private double HighPr;
@@ -871,7 +881,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 {
                     if (txtOrdSide.Value == "BUY" || rblBS.SelectedValue == "1" || selOrder.SelectedIndex == 0 || chkBS.Checked == false)
                     {
-                        if (Convert.ToDouble(txtPrice.Text) == 0 || txtPrice.Text.Trim() == "")
+                        if (txtPrice.Text.Trim() == "" || Convert.ToDouble(txtPrice.Text) == 0)
                         {
                             if (OrderBookFlagPage == 1 || OrderBookFlagPage == 8)
                             {
@@ -891,7 +901,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     }
                     if (txtOrdSide.Value == "SELL" || rblBS.SelectedValue == "2" || selOrder.SelectedIndex == 1 || chkBS.Checked == true)
                     {
-                        if (Convert.ToDouble(txtPrice.Text) == 0)
+                        if (txtPrice.Text.Trim() == "" || Convert.ToDouble(txtPrice.Text) == 0)
                         {
                             if (_FromPageNo == "1" || OrderBookFlagPage == 8)
                             {
@@ -1037,7 +1047,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
             if (selProdType.Items[selProdType.SelectedIndex].Text == FT.Constant.Constants.C_S_PRODUCTTYPE_MP_TEXT)
             {
                 string strOrderType = bTabletDevice ? selOrdType.Items[selOrdType.SelectedIndex].Text : rblOrdType.SelectedItem.Text;
-                if (strOrderType == "RL" && Convert.ToDouble(price) != 0)
+                if (strOrderType == "RL" && price != "" && Convert.ToDouble(price) != 0)
                 {
                     if (price != "")
                     {
@@ -1048,6 +1058,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     }
                 }
                 Boolean IsLtpNotSet = false;
+                Boolean IsLimitPriceOutOfRange = false;
 
                 string decloc = Convert.ToString(ViewState["DecLoc"]);
                 if (decloc.Trim() == "")
@@ -1089,7 +1100,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                                 }
                                 if (txtOrdSide.Value == "SELL" || rblBS.SelectedValue == "2" || selOrder.SelectedIndex == 1 || chkBS.Checked == true)
                                 {
-                                    if ((MPLTP < ActualLowPrice || ActualHighPrice < MPLTP + MPLTP * MPTrigLimitPerc))
+                                    if (Convert.ToDouble(ViewState["MPLTP"]) < Convert.ToDouble(ViewState["ActualLowPrice"]) || Convert.ToDouble(ViewState["ActualHighPrice"]) < Convert.ToDouble(ViewState["MPLTP"]) + Convert.ToDouble(ViewState["MPLTP"]) * Convert.ToDouble(ViewState["MPTrigLimitPerc"]))
                                     {
                                         IsLtpNotSet = true;
                                     }
@@ -1106,6 +1117,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                             }
                             else
                             {
+                                IsLimitPriceOutOfRange = true;
                                 lblErrMsgMP.Visible = true;
                                 lblErrMsgMP.Text = "Limit Price out of range";
                             }
@@ -1119,8 +1131,11 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     {
                         if (Convert.ToDouble(triggerPrice) >= Convert.ToDouble(ViewState["MPTriggerPriceLowRange"]) && Convert.ToDouble(triggerPrice) <= Convert.ToDouble(ViewState["MPTriggerPriceHighRange"]))
                         {
-                            lblErrMsgMP.Visible = false;
-                            lblErrMsgMP.Text = "";
+                            if (!IsLimitPriceOutOfRange)
+                            {
+                                lblErrMsgMP.Visible = false;
+                                lblErrMsgMP.Text = "";
+                            }
                             if (txtOrdSide.Value == "BUY" || rblBS.SelectedValue == "1" || selOrder.SelectedIndex == 0 || chkBS.Checked == false)
                             {
                                 if (Convert.ToDouble(ViewState["MPLTP"]) > Convert.ToDouble(ViewState["ActualHighPrice"]) || Convert.ToDouble(ViewState["ActualLowPrice"]) > Convert.ToDouble(ViewState["MPLTP"]) - Convert.ToDouble(ViewState["MPLTP"]) * Convert.ToDouble(ViewState["MPTrigLimitPerc"]))
@@ -2279,9 +2294,9 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 txtYield.Text = Convert.ToString(ComputeYield(Convert.ToDouble(strPrice.Trim()), MSXFIMYieldParameters));
 
                 txtDiscQty.Value = strDisclosedQty;
-                if (Convert.ToDouble(strDisclosedQty) != 0 && Convert.ToDouble(strPrice) < Convert.ToDouble(strDisclosedQty))
+                if (Convert.ToDouble(strDisclosedQty) != 0 && Convert.ToDouble(strOriginalQty) < Convert.ToDouble(strDisclosedQty))
                 {
-                    txtDiscQty.Value = strPrice;
+                    txtDiscQty.Value = strOriginalQty;
                 }
 
                 if (strOrderType == "SL" || strOrderType == "SL MKT")
@@ -2920,7 +2935,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                             }
 
                             double Refprice = 0;
-                            if (strMPdataArray[8] != "" || strMPdataArray[8] != "0")
+                            if (strMPdataArray[8] != "" && strMPdataArray[8] != "0")
                             {
                                 if (DPRFlag == "0")
                                     Refprice = Closeprice;
@@ -3183,12 +3198,12 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
 
     private double RoundDown(double dblPrice, double dblPriceTick)
     {
-        return (dblPrice - (dblPrice % dblPriceTick));
+        return (Math.Floor(Math.Round(dblPrice / dblPriceTick, 6)) * dblPriceTick);
     }
 
     private double RoundUp(double dblPrice, double dblPriceTick)
     {
-        return (dblPrice + (dblPriceTick - (dblPrice % dblPriceTick)));
+        return (Math.Ceiling(Math.Round(dblPrice / dblPriceTick, 6)) * dblPriceTick);
     }
 
     private void ComputeBuySideTrigPrFirst(string strTriggerPrice)
@@ -3555,10 +3570,12 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     {
                         if ((txtPrice.Text != ""))
                         {
-                            ComputeYield(Convert.ToDouble(txtPrice.Text.Trim()), (Dictionary<string, int>)ViewState["YieldParameters"]);
+                            txtYield.Text = ComputeYield(Convert.ToDouble(txtPrice.Text.Trim()), (Dictionary<string, int>)ViewState["YieldParameters"]).ToString("F");
                         }
-
-                        txtYield.Text = ComputeYield(Convert.ToDouble(txtPrice.Text.Trim()), (Dictionary<string, int>)ViewState["YieldParameters"]).ToString("F");
+                        else
+                        {
+                            txtYield.Text = "";
+                        }
                     }
 
                 }
