@@ -827,7 +827,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
         string strOrderString = "";
         string strLecFlag = "0";
         
-        Hashtable mktStatus = CommonMethods.GetMarketStatus(SessionManager.GetLoggedinUser.UserInfo.OFConString, (DataSet)null);
+        Hashtable mktStatus = CommonMethods.GetMarketStatus(SessionManager.GetLoggedinUser.UserInfo.OFConString, null);
 
         try
         {
@@ -954,7 +954,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
             addToOrderString("ORDERTIME", _OrderTime);
             addToOrderString("987", "");
             addToOrderString("MARKETSTATUS", mktStatus[Convert.ToInt32(CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text))].ToString());
-            addToOrderString("NSESPOSMARKETSTATUS", mktStatus[Convert.ToInt32("20")].ToString());
+            addToOrderString("NSESPOSMARKETSTATUS", mktStatus[20].ToString());
             
             if (objUser == null)
                 objUser = SessionManager.GetLoggedinUser;
@@ -1389,7 +1389,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         }
                         break;
                     case 34:
-                        if (Convert.ToInt32(strResultValue[1].Length) > 0)
+                        if (strResultValue[1].Length > 0)
                         {
                             strStrPrice = strResultValue[1];
                             txtStrPrice.Value = CommonMethods.ConvertToRe(strResultValue[1]);
@@ -1722,7 +1722,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 {
                     txtProt.Visible = true;
                 }
-                ((Control)FTWebLiteral14).Visible = false;
+                FTWebLiteral14.Visible = false;
             }
 
             if (!bTabletDevice)
@@ -1923,7 +1923,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
             hidPriceTick.Value = strPriceTick;
             hidDCLoc.Value = strDecLoc;
             hidToken.Value = strToken;
-            if (strSPOS.ToString() == "12")
+            if (strSPOS == "12")
             {
                 strSPOS = "1";
             }
@@ -1933,7 +1933,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
             string strMarketSegmentID = intMarketSegmentId.ToString();
 
             //Convert the Basket Segment into mapped segment for Tablet
-            string strDecimal = CommonMethods.ConvertToMappedSegmentTablet(strMarketSegmentID.ToString(), strInst);
+            string strDecimal = CommonMethods.ConvertToMappedSegmentTablet(strMarketSegmentID, strInst);
             string scripDescription = strSymbol + " " + strExpDate + " " + strStkPrice + "  " + strOptType + " " + strSeries + " " + strDecimal;
 
             lblScripDiscription.Text = scripDescription;
@@ -2121,7 +2121,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         string strTok = hidToken.Value;
                         string strOption = txtOptType.Value.ToUpper().Trim();
                         string strSeri = txtSeries.Value.ToUpper().Trim();
-                        string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text).ToString();
+                        string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
                         string strDecLoc1 = hidDCLoc.Value;
                         OrderEntry objFoDaily = new OrderEntry();
                         string margindata = objFoDaily.FetchMarginPlusParams(strTok, strMrkID, cboInstName1, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
@@ -2150,7 +2150,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 {
                     for (int intLoop = 0; intLoop < selProdType.Items.Count; intLoop++)
                     {
-                        if (selProdType.Items[intLoop].Text == FT.Constant.Constants.C_S_PRODUCTTYPE_MP_TEXT.ToString())
+                        if (selProdType.Items[intLoop].Text == FT.Constant.Constants.C_S_PRODUCTTYPE_MP_TEXT)
                         {
                             ListItem liMP;
                             liMP = selProdType.Items[intLoop];
@@ -2443,7 +2443,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         string strTok = hidToken.Value;
                         string strOption = txtOptType.Value.ToUpper().Trim();
                         string strSeri = txtSeries.Value.ToUpper().Trim();
-                        string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text).ToString();
+                        string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
                         string strDecLoc1 = hidDCLoc.Value;
                         OrderEntry objFoDaily = new OrderEntry();
                         string margindata = objFoDaily.FetchMarginPlusParams(strTok, strMrkID, cboInstName1, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
@@ -2762,7 +2762,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 txtPrice.Focus();
                 string strExName = selEx.Items[selEx.SelectedIndex].Text;
                 string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
-                string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text).ToString();
+                string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
                 string strTok = "";
                 string strSym = txtSymbol.Text.ToUpper().Trim();
                 string strExp = txtExpDate.Value.ToUpper().Trim();
@@ -3441,7 +3441,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     string strTok = hidToken.Value;
                     string strOption = txtOptType.Value.ToUpper().Trim();
                     string strSeri = txtSeries.Value.ToUpper().Trim();
-                    string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text).ToString();
+                    string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
 
                     string strDecLoc1 = hidDCLoc.Value;
                     OrderEntry objFoDaily = new OrderEntry();
@@ -3506,7 +3506,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     string strSym = txtSymbol.Text.ToUpper().Trim();
                     string strExp = txtExpDate.Value.ToUpper().Trim();
                     string strStk = txtStrPrice.Value.ToUpper().Trim();
-                    string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text).ToString();
+                    string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
                     string strTok = hidToken.Value;
 
                     if (strTok == "")
