@@ -1219,10 +1219,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 if (intStatus == 0)
                 {
                     strMessage = "<ul>";
-                    string input = "";
-                    string tempMessage = "";
-                    input = this.formOrderString();
-                    tempMessage = objOrderEntry.ValidateOrder(input);
+                    string tempMessage = objOrderEntry.ValidateOrder(this.formOrderString());
 
                     string[] tempParts = tempMessage.Split(cSplitChar);
                     if (tempParts[0] == "1")
@@ -2113,7 +2110,6 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         txtTrigPrice.Disabled = false;
 
                         txtPrice.Focus();
-                        string strExName = selEx.Items[selEx.SelectedIndex].Text;
                         string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
                         string strSym = txtSymbol.Text.ToUpper().Trim();
                         string strExp = txtExpDate.Value.ToUpper().Trim();
@@ -2435,7 +2431,6 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         {
                             rblOrdType.Enabled = true;
                         }
-                        string strExName = selEx.Items[selEx.SelectedIndex].Text;
                         string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
                         string strSym = txtSymbol.Text.ToUpper().Trim();
                         string strExp = txtExpDate.Value.ToUpper().Trim();
@@ -2735,7 +2730,6 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 return;
             }
           
-            DataSet dsdataset = new DataSet();
             if (selProdType.SelectedValue == "MP")
             {
 
@@ -2760,7 +2754,6 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 rblOrdType.Enabled = false;
                 txtTrigPrice.Disabled = false;
                 txtPrice.Focus();
-                string strExName = selEx.Items[selEx.SelectedIndex].Text;
                 string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
                 string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
                 string strTok = "";
@@ -2948,10 +2941,6 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                                 virtualHighPrice = Refprice + Refprice * DPRRange;
                                 virtualLowPrice = Refprice - Refprice * DPRRange;
 
-                                virtualHighPrice.ToString();
-                                virtualLowPrice.ToString();
-
-                                string strqty = txtQty.Value.Trim();
                                 string strtrigprice = txtTrigPrice.Value.Trim();
                                 string strpriceprice = txtPrice.Text.Trim();
 
@@ -3433,7 +3422,6 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     rblOrdType.Enabled = false;
                     txtTrigPrice.Disabled = false;
 
-                    string strExName = selEx.Items[selEx.SelectedIndex].Text;
                     string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
                     string strSym = txtSymbol.Text.ToUpper().Trim();
                     string strExp = txtExpDate.Value.ToUpper().Trim();
