@@ -1193,17 +1193,17 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
 
                 if (hidToken.Value.Length == 0)
                 {
-                    string symbolLookUpRequest = objOrderEntry.ProcessSymbolLookUpRequest(this.formOrderString(), FT.SessionManager.GetLoggedinUser);
-                    string[] symbolLookUpRequest_parts = symbolLookUpRequest.Split(cSplitChar);
+                    string symbolLookUpResponse = objOrderEntry.ProcessSymbolLookUpRequest(this.formOrderString(), FT.SessionManager.GetLoggedinUser);
+                    string[] symbolLookUpResponseParts = symbolLookUpResponse.Split(cSplitChar);
 
-                    if (symbolLookUpRequest_parts[0] == "1")
+                    if (symbolLookUpResponseParts[0] == "1")
                     {
-                        strMessage = symbolLookUpRequest_parts[1];
+                        strMessage = symbolLookUpResponseParts[1];
                         intStatus = 1;
                     }
                     else
                     {
-                        if (PopulateOrderEntry(symbolLookUpRequest_parts[1]))
+                        if (PopulateOrderEntry(symbolLookUpResponseParts[1]))
                         {
                             intStatus = 0;
                         }
@@ -1346,10 +1346,10 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
 
         try
         {
-            char[] cgn = { '$' };
+            char[] cSplitChar = { '$' };
             char[] cassignment = { '=' };
             string[] strResultValue;
-            string[] strResponseValue = strResponse.Split(cgn);
+            string[] strResponseValue = strResponse.Split(cSplitChar);
 
 
                        
@@ -1930,8 +1930,8 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
             string strMarketSegmentID = intMarketSegmentId.ToString();
 
             //Convert the Basket Segment into mapped segment for Tablet
-            string strDecimal = CommonMethods.ConvertToMappedSegmentTablet(strMarketSegmentID, strInst);
-            string scripDescription = strSymbol + " " + strExpDate + " " + strStkPrice + "  " + strOptType + " " + strSeries + " " + strDecimal;
+            string strMappedSegment = CommonMethods.ConvertToMappedSegmentTablet(strMarketSegmentID, strInst);
+            string scripDescription = strSymbol + " " + strExpDate + " " + strStkPrice + "  " + strOptType + " " + strSeries + " " + strMappedSegment;
 
             lblScripDiscription.Text = scripDescription;
 
@@ -2110,7 +2110,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         txtTrigPrice.Disabled = false;
 
                         txtPrice.Focus();
-                        string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
+                        string strInstName = cboInstName.Items[cboInstName.SelectedIndex].Text;
                         string strSym = txtSymbol.Text.ToUpper().Trim();
                         string strExp = txtExpDate.Value.ToUpper().Trim();
                         string strStk = txtStrPrice.Value.ToUpper().Trim();
@@ -2119,8 +2119,8 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         string strSeri = txtSeries.Value.ToUpper().Trim();
                         string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
                         string strDecLoc1 = hidDCLoc.Value;
-                        OrderEntry objFoDaily = new OrderEntry();
-                        string margindata = objFoDaily.FetchMarginPlusParams(strTok, strMrkID, cboInstName1, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
+                        OrderEntry objMPOrderEntry = new OrderEntry();
+                        string margindata = objMPOrderEntry.FetchMarginPlusParams(strTok, strMrkID, strInstName, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
                         MarginPlusDataRetrieved(margindata);
 
                     }
@@ -2431,7 +2431,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         {
                             rblOrdType.Enabled = true;
                         }
-                        string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
+                        string strInstName = cboInstName.Items[cboInstName.SelectedIndex].Text;
                         string strSym = txtSymbol.Text.ToUpper().Trim();
                         string strExp = txtExpDate.Value.ToUpper().Trim();
                         string strStk = txtStrPrice.Value.ToUpper().Trim();
@@ -2440,8 +2440,8 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         string strSeri = txtSeries.Value.ToUpper().Trim();
                         string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
                         string strDecLoc1 = hidDCLoc.Value;
-                        OrderEntry objFoDaily = new OrderEntry();
-                        string margindata = objFoDaily.FetchMarginPlusParams(strTok, strMrkID, cboInstName1, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
+                        OrderEntry objMPOrderEntry = new OrderEntry();
+                        string margindata = objMPOrderEntry.FetchMarginPlusParams(strTok, strMrkID, strInstName, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
                         MarginPlusDataRetrieved(margindata);
                     }
                     else
@@ -2754,7 +2754,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                 rblOrdType.Enabled = false;
                 txtTrigPrice.Disabled = false;
                 txtPrice.Focus();
-                string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
+                string strInstName = cboInstName.Items[cboInstName.SelectedIndex].Text;
                 string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
                 string strTok = "";
                 string strSym = txtSymbol.Text.ToUpper().Trim();
@@ -2772,26 +2772,26 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     OrderEntry objOrderEntry = new OrderEntry();
 
                     manual = "1";
-                    string symbolLookUpRequest = objOrderEntry.ProcessSymbolLookUpRequest(this.formOrderString(), FT.SessionManager.GetLoggedinUser);
+                    string symbolLookUpResponse = objOrderEntry.ProcessSymbolLookUpRequest(this.formOrderString(), FT.SessionManager.GetLoggedinUser);
                     char[] cSplitChar = { '|' };
-                    string[] symbolLookUpRequest_parts = symbolLookUpRequest.Split(cSplitChar);
+                    string[] symbolLookUpResponseParts = symbolLookUpResponse.Split(cSplitChar);
 
-                    if (symbolLookUpRequest_parts[0] == "1")
+                    if (symbolLookUpResponseParts[0] == "1")
                     {
-                        strMessage = symbolLookUpRequest_parts[1];
+                        strMessage = symbolLookUpResponseParts[1];
                     }
                     else
                     {
-                        PopulateOrderEntry(symbolLookUpRequest_parts[1]);
+                        PopulateOrderEntry(symbolLookUpResponseParts[1]);
                         
                     }
                 }
 
                 strTok = hidToken.Value;
                 strDecLoc1 = hidDCLoc.Value;
-                OrderEntry objFoDaily1 = new OrderEntry();
-                string margindata1 = objFoDaily1.FetchMarginPlusParams(strTok, strMrkID, cboInstName1, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
-                MarginPlusDataRetrieved(margindata1);
+                OrderEntry objMPOrderEntry = new OrderEntry();
+                string margindata = objMPOrderEntry.FetchMarginPlusParams(strTok, strMrkID, strInstName, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
+                MarginPlusDataRetrieved(margindata);
             }
             else
             {
@@ -2942,7 +2942,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                                 virtualLowPrice = Refprice - Refprice * DPRRange;
 
                                 string strtrigprice = txtTrigPrice.Value.Trim();
-                                string strpriceprice = txtPrice.Text.Trim();
+                                string strprice = txtPrice.Text.Trim();
 
                                 if (HighPr != 0)
                                     ActualHighPrice = Math.Min(HighPr, virtualHighPrice);
@@ -2984,22 +2984,22 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                                         }
                                         else if (_FromPageNo == "5")
                                         {
-                                            ComputeBuySideLimitPrFirst(strpriceprice);
+                                            ComputeBuySideLimitPrFirst(strprice);
                                             LimitPriceFlag = "1";
                                             ViewState["LimitPriceFlag"] = LimitPriceFlag;
                                         }
                                         else
                                         {
-                                            if (strpriceprice == "" && strtrigprice == "" || TriggerPriceFlag == "1")
+                                            if (strprice == "" && strtrigprice == "" || TriggerPriceFlag == "1")
                                             {
 
                                                 ComputeBuySideTrigPrFirst(strtrigprice);
                                                 TriggerPriceFlag = "1";
                                                 ViewState["TriggerPriceFlag"] = TriggerPriceFlag;
                                             }
-                                            else if (strpriceprice != "" && strtrigprice == "" || LimitPriceFlag == "1")
+                                            else if (strprice != "" && strtrigprice == "" || LimitPriceFlag == "1")
                                             {
-                                                ComputeBuySideLimitPrFirst(strpriceprice);
+                                                ComputeBuySideLimitPrFirst(strprice);
                                                 LimitPriceFlag = "1";
                                                 ViewState["LimitPriceFlag"] = LimitPriceFlag;
 
@@ -3075,21 +3075,21 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                                         }
                                         else if (_FromPageNo == "5")
                                         {
-                                            ComputeSellSideLimitPrFirst(strpriceprice);
+                                            ComputeSellSideLimitPrFirst(strprice);
                                             LimitPriceFlag = "1";
                                             ViewState["LimitPriceFlag"] = LimitPriceFlag;
                                         }
                                         else
                                         {
-                                            if (strpriceprice == "" && strtrigprice == "" || TriggerPriceFlag == "1")
+                                            if (strprice == "" && strtrigprice == "" || TriggerPriceFlag == "1")
                                             {
                                                 ComputeSellSideTrigPrFirst(strtrigprice);
                                                 TriggerPriceFlag = "1";
                                                 ViewState["TriggerPriceFlag"] = TriggerPriceFlag;
                                             }
-                                            else if (strpriceprice != "" && strtrigprice == "" || LimitPriceFlag == "1")
+                                            else if (strprice != "" && strtrigprice == "" || LimitPriceFlag == "1")
                                             {
-                                                ComputeSellSideLimitPrFirst(strpriceprice);
+                                                ComputeSellSideLimitPrFirst(strprice);
                                                 LimitPriceFlag = "1";
                                                 ViewState["LimitPriceFlag"] = LimitPriceFlag;
                                             }
@@ -3283,10 +3283,10 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
         {
             MPLimitPriceLowRange = RoundUp(Convert.ToDouble(ViewState["ActualLowPrice"]), PriceTick);
 
-            double DblMPLimitPrice = Math.Min(((MPLTP - (MPLTP * MPTrigLimitPerc))), ((MPLTP - (MPLTP * MPLimitTrigPerc))));
-            double dblLimitORgValue = Math.Min(DblMPLimitPrice, ActualHighPrice);
+            double dblMPLimitPrice = Math.Min(((MPLTP - (MPLTP * MPTrigLimitPerc))), ((MPLTP - (MPLTP * MPLimitTrigPerc))));
+            double dblMPLimitPriceHighRange = Math.Min(dblMPLimitPrice, ActualHighPrice);
 
-            MPLimitPriceHighRange = RoundDown(Math.Max(dblLimitORgValue, ActualLowPrice), PriceTick);
+            MPLimitPriceHighRange = RoundDown(Math.Max(dblMPLimitPriceHighRange, ActualLowPrice), PriceTick);
 
             double dblMPLimitPricetemp;
             double dblLimitOrgValue = 0;
@@ -3323,10 +3323,10 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
     {
         try
         {
-            double DblMPLimitPrice = Math.Max((MPLTP + (MPLTP * MPTrigLimitPerc)), (MPLTP + (MPLTP * MPLimitTrigPerc)));
+            double dblMPLimitPrice = Math.Max((MPLTP + (MPLTP * MPTrigLimitPerc)), (MPLTP + (MPLTP * MPLimitTrigPerc)));
 
             MPLimitPriceLowRange = RoundUp(Math.Min(Math.Max(
-                DblMPLimitPrice, ActualLowPrice), ActualHighPrice), PriceTick);
+                dblMPLimitPrice, ActualLowPrice), ActualHighPrice), PriceTick);
 
             MPLimitPriceHighRange = RoundDown(ActualHighPrice, PriceTick);
 
@@ -3422,7 +3422,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     rblOrdType.Enabled = false;
                     txtTrigPrice.Disabled = false;
 
-                    string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
+                    string strInstName = cboInstName.Items[cboInstName.SelectedIndex].Text;
                     string strSym = txtSymbol.Text.ToUpper().Trim();
                     string strExp = txtExpDate.Value.ToUpper().Trim();
                     string strStk = txtStrPrice.Value.ToUpper().Trim();
@@ -3432,8 +3432,8 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     string strMrkID = CommonMethods.GetMarketSegmentID(selEx.Items[selEx.SelectedIndex].Text, cboInstName.Items[cboInstName.SelectedIndex].Text);
 
                     string strDecLoc1 = hidDCLoc.Value;
-                    OrderEntry objFoDaily = new OrderEntry();
-                    string margindata = objFoDaily.FetchMarginPlusParams(strTok, strMrkID, cboInstName1, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
+                    OrderEntry objMPOrderEntry = new OrderEntry();
+                    string margindata = objMPOrderEntry.FetchMarginPlusParams(strTok, strMrkID, strInstName, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
                     MarginPlusDataRetrieved(margindata);
                 }
                 else
@@ -3490,7 +3490,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                         imgMP.Attributes.Add("Style", "display:none");
 
 
-                    string cboInstName1 = cboInstName.Items[cboInstName.SelectedIndex].Text;
+                    string strInstName = cboInstName.Items[cboInstName.SelectedIndex].Text;
                     string strSym = txtSymbol.Text.ToUpper().Trim();
                     string strExp = txtExpDate.Value.ToUpper().Trim();
                     string strStk = txtStrPrice.Value.ToUpper().Trim();
@@ -3531,8 +3531,8 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     string strSeri = txtSeries.Value.ToUpper().Trim();
                     strTok = hidToken.Value;
                     string strDecLoc1 = hidDCLoc.Value;
-                    OrderEntry objFoDaily = new OrderEntry();
-                    string margindata = objFoDaily.FetchMarginPlusParams(strTok, strMrkID, cboInstName1, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
+                    OrderEntry objMPOrderEntry = new OrderEntry();
+                    string margindata = objMPOrderEntry.FetchMarginPlusParams(strTok, strMrkID, strInstName, strSym, strSeri, strExp, strStk, strOption, objUser.UserInfo.OMConString, objUser.UserInfo.OFConString, strDecLoc1, "MP", true, "", false);
                     MarginPlusDataRetrieved(margindata);
 
 
@@ -3591,18 +3591,18 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
                     OrderEntry objOrderEntry = new OrderEntry();
 
                     manual = "1";
-                    string symbolLookUpRequest = objOrderEntry.ProcessSymbolLookUpRequest(this.formOrderString(), FT.SessionManager.GetLoggedinUser);
+                    string symbolLookUpResponse = objOrderEntry.ProcessSymbolLookUpRequest(this.formOrderString(), FT.SessionManager.GetLoggedinUser);
                     char[] cSplitChar = { '|' };
-                    string[] symbolLookUpRequest_parts = symbolLookUpRequest.Split(cSplitChar);
+                    string[] symbolLookUpResponseParts = symbolLookUpResponse.Split(cSplitChar);
                     string strMessage = "";
 
-                    if (symbolLookUpRequest_parts[0] == "1")
+                    if (symbolLookUpResponseParts[0] == "1")
                     {
-                        strMessage = symbolLookUpRequest_parts[1];
+                        strMessage = symbolLookUpResponseParts[1];
                     }
                     else
                     {
-                        PopulateOrderEntry(symbolLookUpRequest_parts[1]);
+                        PopulateOrderEntry(symbolLookUpResponseParts[1]);
                     }
                 }
                 else
