@@ -1047,7 +1047,7 @@ public partial class UserControls_OrderEntryUC : FT.BaseUC
             if (selProdType.Items[selProdType.SelectedIndex].Text == FT.Constant.Constants.C_S_PRODUCTTYPE_MP_TEXT)
             {
                 string strOrderType = bTabletDevice ? selOrdType.Items[selOrdType.SelectedIndex].Text : rblOrdType.SelectedItem.Text;
-                if (strOrderType == "RL" && price != "" && Convert.ToDouble(price) != 0)
+                if (strOrderType == "RL")
                 {
                     if (price != "")
                     {
